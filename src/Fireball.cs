@@ -11,8 +11,8 @@ public class Fireball : MonoBehaviour
     private Rigidbody2D rb;
     private Vector3 direction;
     /// <summary>
-    /// Static, so changing it affects every fireball spawned afterwards, and the value persists
-    /// across scene reloads.
+    /// Static, so changing it affects every fireball spawned afterwards, until GameManager sets it
+    /// back when the level loads.
     /// </summary>
     public static float speed = 0.6f;
     private Material material;

@@ -29,6 +29,8 @@ public class GameManager : MonoBehaviour
 
     private void Start()
     {
+        // A new game starts at the first phase's speed, whatever the last game raised it to.
+        Fireball.speed = 0.6f;
         StartCoroutine(SpawnFireball());
     }
 
@@ -148,8 +150,8 @@ public class GameManager : MonoBehaviour
         while (songTimer > 60)
         {
             print("SuperSlow LOOP");
-            // Raised speed stays in effect for every later phase and later plays, as speed is
-            // static.
+            // Raised speed stays in effect for every later phase of this game; Start sets it back
+            // for the next one.
             Fireball.speed = 1f;
             beatGap = 5f;
             yield return new WaitForSeconds(0);

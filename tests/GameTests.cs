@@ -225,6 +225,18 @@ public class GameTests
     }
 
     [Fact]
+    public void AGameAfterOneThatReachedTheThirdPhaseFliesItsFirstFireballAt06()
+    {
+        StartLevel();
+        FrameUntil(() => Fireball.speed == 1);
+        Type("click OnQuitButton", "wait 0.1", "click StartGame", "wait 2.05");
+        FrameUntil(() => Fireballs.Any());
+        var spawn = Fireballs.Single().transform.position;
+        FrameUntil(() => Flying() != null);
+        Assert.Equal((Player.pos.x - spawn.x) * 0.6f, Flying().GetComponent<Rigidbody2D>().velocity.x, 0.001f);
+    }
+
+    [Fact]
     public void StrikingFacingAwayScoresNothingAndTheFireballStillHits()
     {
         StartLevel();
