@@ -11,7 +11,7 @@ public class GameManager : MonoBehaviour
 {
     //Spawn positions
     public List<GameObject> SpawnPoints = new List<GameObject>();
-    private Vector3 spwanPos = new Vector3(0, 0, 0);
+    private Vector3 spawnPos = new Vector3(0, 0, 0);
     public GameObject PausePanel;
     public float songTimer = 125;
     public AudioSource song;
@@ -95,25 +95,25 @@ public class GameManager : MonoBehaviour
             // Max is exclusive for ints, so SpawnPoints needs at least 14 entries, indices 0 to
             // 13.
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
             print(spawnPosValue);
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
         }
         //Second half
@@ -123,24 +123,24 @@ public class GameManager : MonoBehaviour
             beatGap = 0.4f;
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
             // One loop of this phase is 4 × 0.4 + 0.8 = 2.4 seconds.
             yield return new WaitForSeconds(0.8f);
@@ -157,13 +157,13 @@ public class GameManager : MonoBehaviour
             yield return new WaitForSeconds(0);
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
 
         }
@@ -174,25 +174,25 @@ public class GameManager : MonoBehaviour
             yield return new WaitForSeconds(0.4f);
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
             print(spawnPosValue);
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
 
             yield return new WaitForSeconds(beatGap);
             spawnPosValue = Random.Range(0, 14);
-            spwanPos = SpawnPoints[spawnPosValue].transform.position;
-            Instantiate(fireballPrefab, spwanPos, Quaternion.identity);
+            spawnPos = SpawnPoints[spawnPosValue].transform.position;
+            Instantiate(fireballPrefab, spawnPos, Quaternion.identity);
 
         }
     }
